@@ -19,7 +19,7 @@ namespace PritaBex
                 return;
 
             var lastTable = section.ChildNodes.OfType<Body>().LastOrDefault();
-            var end = lastTable?.GetChildNodes(NodeType.Run, true).OfType<Run>().FirstOrDefault(p => p.Text.EndsWith(PageBreakStr));
+            var end = lastTable?.GetChildNodes(NodeType.Run, true).OfType<Run>().LastOrDefault(p => p.Text.EndsWith(PageBreakStr));
             if (end != null)
                 RemovePageBreak(end);
         }
