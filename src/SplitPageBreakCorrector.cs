@@ -19,8 +19,8 @@ namespace PritaBex
                 return;
 
             var lastTable = section.ChildNodes.OfType<Body>().LastOrDefault();
-            var end = lastTable?.GetChildNodes(NodeType.Run, true).OfType<Run>().LastOrDefault(p => p.Text.EndsWith(PageBreakStr));
-            if (end != null)
+            var end = lastTable?.GetChildNodes(NodeType.Run, true).OfType<Run>().LastOrDefault();
+            if (end != null && end.Text.EndsWith(PageBreakStr))
                 RemovePageBreak(end);
         }
 

@@ -375,48 +375,38 @@ namespace Aspose.Pdf.Devices
     }
 
     /// <summary>
-    ///     pdftoppm -png
+    ///     pdftoppm 画页：png、jpeg；bmp 由 PNG 经 System.Drawing 另存
     /// </summary>
-    public class PngDevice
+    public abstract class ImageDevice
     {
         private readonly Resolution resolution;
+        private readonly string strKind;
 
-        public PngDevice(Resolution resolution) { this.resolution = resolution; }
+        internal ImageDevice(Resolution resolution, string strKind)
+        {
+            this.resolution = resolution;
+            this.strKind = strKind;
+        }
 
         public void Process(Page page, Stream output)
         {
-            Tool.Picture(page.strFile, page.nNumber, resolution.nDpi, "png", output);
+            Tool.Picture(page.strFile, page.nNumber, resolution.nDpi, strKind, output);
         }
     }
 
-    /// <summary>
-    ///     pdftoppm -jpeg
-    /// </summary>
-    public class JpegDevice
+    public class PngDevice : ImageDevice
     {
-        private readonly Resolution resolution;
-
-        public JpegDevice(Resolution resolution) { this.resolution = resolution; }
-
-        public void Process(Page page, Stream output)
-        {
-            Tool.Picture(page.strFile, page.nNumber, resolution.nDpi, "jpeg", output);
-        }
+        public PngDevice(Resolution resolution) : base(resolution, "png") { }
     }
 
-    /// <summary>
-    ///     pdftoppm 的 PNG 用 System.Drawing 另存为 BMP
-    /// </summary>
-    public class BmpDevice
+    public class JpegDevice : ImageDevice
     {
-        private readonly Resolution resolution;
+        public JpegDevice(Resolution resolution) : base(resolution, "jpeg") { }
+    }
 
-        public BmpDevice(Resolution resolution) { this.resolution = resolution; }
-
-        public void Process(Page page, Stream output)
-        {
-            Tool.Picture(page.strFile, page.nNumber, resolution.nDpi, "bmp", output);
-        }
+    public class BmpDevice : ImageDevice
+    {
+        public BmpDevice(Resolution resolution) : base(resolution, "bmp") { }
     }
 
     /// <summary>

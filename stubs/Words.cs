@@ -141,9 +141,13 @@ namespace Aspose.Words
     {
         internal readonly XElement element;
 
-        internal Node(XElement element) { this.element = element; }
+        internal Node(XElement element, NodeType type)
+        {
+            this.element = element;
+            NodeType = type;
+        }
 
-        public abstract NodeType NodeType { get; }
+        public NodeType NodeType { get; }
 
         public CompositeNode ParentNode => (CompositeNode)Wrap(element.Parent);
 
@@ -168,7 +172,7 @@ namespace Aspose.Words
 
     public abstract class CompositeNode : Node
     {
-        internal CompositeNode(XElement element) : base(element) { }
+        internal CompositeNode(XElement element, NodeType type) : base(element, type) { }
 
         public NodeCollection ChildNodes => new NodeCollection(element.Elements().Select(Wrap).Where(n => n != null).ToArray());
 
@@ -185,32 +189,27 @@ namespace Aspose.Words
 
     public class Section : CompositeNode
     {
-        internal Section(XElement element) : base(element) { }
-        public override NodeType NodeType => NodeType.Section;
+        internal Section(XElement element) : base(element, NodeType.Section) { }
     }
 
     public class Body : CompositeNode
     {
-        internal Body(XElement element) : base(element) { }
-        public override NodeType NodeType => NodeType.Body;
+        internal Body(XElement element) : base(element, NodeType.Body) { }
     }
 
     public class Paragraph : CompositeNode
     {
-        internal Paragraph(XElement element) : base(element) { }
-        public override NodeType NodeType => NodeType.Paragraph;
+        internal Paragraph(XElement element) : base(element, NodeType.Paragraph) { }
     }
 
     public class Table : CompositeNode
     {
-        internal Table(XElement element) : base(element) { }
-        public override NodeType NodeType => NodeType.Table;
+        internal Table(XElement element) : base(element, NodeType.Table) { }
     }
 
     public class Run : Node
     {
-        internal Run(XElement element) : base(element) { }
-        public override NodeType NodeType => NodeType.Run;
+        internal Run(XElement element) : base(element, NodeType.Run) { }
 
         /// <summary>
         ///     w:t 为文字，w:tab 为 \t，分页的 w:br 为 \f
