@@ -111,11 +111,12 @@ namespace PritaBex.Tests
         }
 
         /// <summary>
-        ///     PDF 各页的文字
+        ///     PDF 各页的文字（pdftotext 在每页后写 \f）
         /// </summary>
         public static string[] Pages(string pdf)
         {
-            return Tool("pdftotext", pdf, "-").TrimEnd('\f').Split('\f');
+            var text = Tool("pdftotext", pdf, "-");
+            return text.Remove(text.Length - 1).Split('\f');
         }
 
         /// <summary>
