@@ -41,8 +41,8 @@ namespace Aspose.Cells
         public void Save(string path, SaveFormat format)
         {
             var file = Write();
-            var strOwn = book is HSSFWorkbook ? SaveFormat.Excel97To2003 : SaveFormat.Xlsx;
-            if (format != strOwn)
+            var eOwn = book is HSSFWorkbook ? SaveFormat.Excel97To2003 : SaveFormat.Xlsx;
+            if (format != eOwn)
                 file = Tool.Office(file, format == SaveFormat.Pdf ? "pdf" : format == SaveFormat.Xlsx ? "xlsx" : "xls");
             File.Copy(file, path, true);
         }

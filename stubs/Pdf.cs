@@ -92,14 +92,11 @@ namespace Aspose.Pdf
             args.Add("--");
             args.Add(file);
             Tool.Run("qpdf", args.ToArray());
-            if (!bEncrypt)
-                return file;
-            if (strUser == null && !string.IsNullOrEmpty(strPassword) && !bDecrypted)
-                strUser = strOwner = strPassword;
-            if (strUser == null)
+            var user = strUser ?? (bDecrypted || string.IsNullOrEmpty(strPassword) ? null : strPassword);
+            if (!bEncrypt || user == null)
                 return file;
             var secured = Path.Combine(dir, "secured.pdf");
-            Tool.Run("qpdf", "--allow-weak-crypto", "--encrypt", strUser, strOwner, "128", "--use-aes=n", "--print=none", "--modify=none",
+            Tool.Run("qpdf", "--allow-weak-crypto", "--encrypt", user, strOwner ?? user, "128", "--use-aes=n", "--print=none", "--modify=none",
                 "--extract=n", "--annotate=n", "--form=n", "--modify-other=n", "--assemble=n", "--", file, secured);
             return secured;
         }
