@@ -120,6 +120,17 @@ namespace PritaBex.Tests
         }
 
         /// <summary>
+        ///     PDF 正好是原文的第二、三页
+        /// </summary>
+        public static void AssertPagesTwoAndThree(string pdf)
+        {
+            var pages = Pages(pdf);
+            Assert.Equal(2, pages.Length);
+            Assert.Contains("Page two", pages[0]);
+            Assert.Contains("Page three", pages[1]);
+        }
+
+        /// <summary>
         ///     Office 文件某部分里全部 t 元素的文字，去掉空白
         /// </summary>
         public static string ZipText(string file, string part)

@@ -89,10 +89,7 @@ namespace PritaBex.Tests
         public void SplitKeepsTheRangeForVip()
         {
             Assert.Equal(0, Cli.RunVip("24", Cli.Pdf3.Value, Cli.At("split.pdf"), "2-3"));
-            var pages = Cli.Pages(Cli.At("split.pdf"));
-            Assert.Equal(2, pages.Length);
-            Assert.Contains("Page two", pages[0]);
-            Assert.Contains("Page three", pages[1]);
+            Cli.AssertPagesTwoAndThree(Cli.At("split.pdf"));
         }
 
         [Fact]

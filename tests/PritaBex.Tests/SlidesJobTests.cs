@@ -35,10 +35,7 @@ namespace PritaBex.Tests
         public void VipRangeKeepsItsSlides()
         {
             Assert.Equal(0, Cli.RunVip("13", strPptx, Cli.At("sliderange.pdf"), "2-3"));
-            var pages = Cli.Pages(Cli.At("sliderange.pdf"));
-            Assert.Equal(2, pages.Length);
-            Assert.Contains("Page two", pages[0]);
-            Assert.Contains("Page three", pages[1]);
+            Cli.AssertPagesTwoAndThree(Cli.At("sliderange.pdf"));
         }
 
         [Theory]

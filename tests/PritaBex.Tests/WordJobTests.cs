@@ -44,10 +44,7 @@ namespace PritaBex.Tests
         public void VipRangeKeepsItsPagesWithoutAnEmptyOne(string type, string ext)
         {
             Assert.Equal(0, Cli.RunVip(type, Input(ext), Cli.At("range" + type + ".pdf"), "2-3"));
-            var pages = Cli.Pages(Cli.At("range" + type + ".pdf"));
-            Assert.Equal(2, pages.Length);
-            Assert.Contains("Page two", pages[0]);
-            Assert.Contains("Page three", pages[1]);
+            Cli.AssertPagesTwoAndThree(Cli.At("range" + type + ".pdf"));
         }
 
         [Theory]
