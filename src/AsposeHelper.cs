@@ -84,9 +84,11 @@ namespace PritaBex
                 var doc = new Aspose.Pdf.Document();
                 var page = doc.Pages.Add();
                 var fragment = new Aspose.Pdf.Text.TextFragment(sr.ReadToEnd());
+                sr.Close();
                 page.Paragraphs.Add(fragment);
                 System.IO.Stream stream = new MemoryStream();
                 doc.Save(stream);
+                stream.Position = 0;
                 iRet = new Aspose.Pdf.Document(stream).Pages.Count;
             }
             catch (Exception e)
@@ -333,6 +335,7 @@ namespace PritaBex
                 Stream st = new MemoryStream();
 
                 doc.Save(st, Aspose.Pdf.SaveFormat.Pptx);
+                st.Position = 0;
                 var ppt = new Aspose.Slides.Presentation(st);
                 ppt.Save(strOutFile, Aspose.Slides.Export.SaveFormat.Ppt);
             }
@@ -365,6 +368,7 @@ namespace PritaBex
                 doc.Pages.Delete(pageDel);
                 Stream stream = new MemoryStream();
                 doc.Save(stream, SaveFormat.Excel);
+                stream.Position = 0;
                 Aspose.Cells.LoadOptions loadOptions = new Aspose.Cells.LoadOptions();
                 if (strPWD.Length > 0)
                     loadOptions.Password = strPWD;
@@ -399,6 +403,7 @@ namespace PritaBex
                 doc.Pages.Delete(pageDel);
                 Stream stream = new MemoryStream();
                 doc.Save(stream, SaveFormat.Excel);
+                stream.Position = 0;
                 Aspose.Cells.LoadOptions loadOptions = new Aspose.Cells.LoadOptions();
                 if (strPWD.Length > 0)
                     loadOptions.Password = strPWD;
@@ -741,6 +746,7 @@ namespace PritaBex
                 var fs = File.OpenRead(doc_path);
                 var imgbyte = new byte[fs.Length];
                 fs.Read(imgbyte, 0, imgbyte.Length);
+                fs.Close();
                 System.IO.Stream imagestream = new MemoryStream(imgbyte);
                 Aspose.Pdf.Image img = new Aspose.Pdf.Image();
                 img.ImageStream = imagestream;
@@ -935,12 +941,14 @@ namespace PritaBex
                 {
                     var outDocFile = outDir + "\\" + fileName + "_" + index + fileExt;
                     var slide = presentation.Slides[index - 1];
-                    var bitmap = slide.GetThumbnail(2, 2);
-                    if (fileExt == ".png")
-                        bitmap.Save(outDocFile, ImageFormat.Png);
-                    else if (fileExt == ".jpg" || fileExt == ".jpeg")
-                        bitmap.Save(outDocFile, ImageFormat.Jpeg);
-                    else bitmap.Save(outDocFile, ImageFormat.Bmp);
+                    using (var bitmap = slide.GetThumbnail(2, 2))
+                    {
+                        if (fileExt == ".png")
+                            bitmap.Save(outDocFile, ImageFormat.Png);
+                        else if (fileExt == ".jpg" || fileExt == ".jpeg")
+                            bitmap.Save(outDocFile, ImageFormat.Jpeg);
+                        else bitmap.Save(outDocFile, ImageFormat.Bmp);
+                    }
                 }
             }
             catch (Exception e)
@@ -966,7 +974,7 @@ namespace PritaBex
             int iRet = 0;
             try
             {
-                string strText = new StreamReader(doc_path).ReadToEnd();
+                string strText = File.ReadAllText(doc_path);
                 Common.String2Unicode(strText);
                 Aspose.Words.Loading.LoadOptions loadOptions = new Aspose.Words.Loading.LoadOptions();
                 if (strPWD.Length > 0)
@@ -1231,7 +1239,7 @@ namespace PritaBex
             Aspose.Pdf.Document doc = null;
             try
             {
-                doc = new Aspose.Pdf.Document(doc_path);
+                doc = new Aspose.Pdf.Document(doc_path, strPWD);
                 int[] intPageDel = Common.GetPageIndexToDelete(strPageRange, doc.Pages.Count);
                 doc.Pages.Delete(intPageDel);
                 var pageCount = doc.Pages.Count;
@@ -1253,13 +1261,15 @@ namespace PritaBex
                     {
                         var outImageFile = dir + "\\" + fileName + "_" + k + "_" + imageIndex + fileExt;
                         Aspose.Pdf.XImage img = doc.Pages[index].Resources.Images[imageIndex];
-                        var imageStream = new FileStream(outImageFile, FileMode.Create);
-                        if (fileExt == ".png")
-                            img.Save(imageStream, ImageFormat.Png);
-                        else if (fileExt == ".jpg" || fileExt == ".jpeg")
-                            img.Save(imageStream, ImageFormat.Jpeg);
-                        else img.Save(imageStream, ImageFormat.Bmp);
-                        imageStream.Close();
+                        using (var imageStream = new FileStream(outImageFile, FileMode.Create))
+                        {
+                            if (fileExt == ".png")
+                                img.Save(imageStream, ImageFormat.Png);
+                            else if (fileExt == ".jpg" || fileExt == ".jpeg")
+                                img.Save(imageStream, ImageFormat.Jpeg);
+                            else img.Save(imageStream, ImageFormat.Bmp);
+                            imageStream.Close();
+                        }
                     }
                 }
             }
@@ -1287,7 +1297,7 @@ namespace PritaBex
             Aspose.Pdf.Document doc = null;
             try
             {
-                doc = new Aspose.Pdf.Document(doc_path);
+                doc = new Aspose.Pdf.Document(doc_path, strPWD);
                 int[] intPageDel = Common.GetPageIndexToDelete(strPageRange, doc.Pages.Count);
                 doc.Pages.Delete(intPageDel);
                 var pageCount = doc.Pages.Count;

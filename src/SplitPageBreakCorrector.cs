@@ -31,8 +31,8 @@ namespace PritaBex
         public void RemovePageBreakFromParagraph(Paragraph paragraph)
         {
             //检查字符  
-            var run = (Run)paragraph.FirstChild;
-            if (run.Text == "\f")
+            var run = paragraph.FirstChild as Run;
+            if (run != null && run.Text == "\f")
             {
                 paragraph.RemoveChild(run);
             }

@@ -251,7 +251,7 @@ namespace PritaBex
             {
                 ret = AsposeHelper.TransPdf2PNG(strInFile, strOutFile, strRangeAll, strRange);
             }
-            else if (strExt == ".jpg")
+            else if (strExt == ".jpg" || strExt == ".jpeg")
             {
                 ret = AsposeHelper.TransPdf2JPG(strInFile, strOutFile, strRangeAll, strRange);
             }

@@ -25,13 +25,9 @@ namespace Aspose.Cells
         }
 
         /// <summary>
-        ///     从流的开头读
+        ///     从流的当前位置读
         /// </summary>
-        public Workbook(Stream stream, LoadOptions loadOptions)
-        {
-            stream.Position = 0;
-            book = WorkbookFactory.Create(stream, loadOptions.Password, false);
-        }
+        public Workbook(Stream stream, LoadOptions loadOptions) : this(Tool.CopyIn(stream, "book"), loadOptions) { }
 
         public WorksheetCollection Worksheets => new WorksheetCollection(this);
 

@@ -22,7 +22,7 @@ namespace Aspose.Slides
         }
 
         /// <summary>
-        ///     从流的开头读
+        ///     从流的当前位置读
         /// </summary>
         public Presentation(Stream stream)
         {

@@ -42,12 +42,11 @@ namespace AsposeStubs
         }
 
         /// <summary>
-        ///     把流从头拷进新的临时文件夹
+        ///     把流从当前位置起拷进新的临时文件夹
         /// </summary>
         public static string CopyIn(Stream stream, string strName)
         {
             var file = Path.Combine(NewDir(), strName);
-            stream.Position = 0;
             using (var fs = File.Create(file))
                 stream.CopyTo(fs);
             return file;
@@ -144,11 +143,16 @@ namespace AsposeStubs
     /// <summary>
     ///     替身画出的图片，代替 System.Drawing.Bitmap 交给 src/：Save 经 FileStream 写出，MONO_IOMAP 才能处理 \ 路径
     /// </summary>
-    public class Picture
+    public class Picture : IDisposable
     {
         private readonly string strPng;
 
         internal Picture(string strPng) { this.strPng = strPng; }
+
+        /// <summary>
+        ///     删掉画出的 png
+        /// </summary>
+        public void Dispose() { File.Delete(strPng); }
 
         public void Save(string path, ImageFormat format)
         {

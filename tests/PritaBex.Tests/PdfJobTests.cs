@@ -118,6 +118,14 @@ namespace PritaBex.Tests
         }
 
         [Fact]
+        public void ExtractingImagesHonoursThePassword()
+        {
+            Cli.Tool("qpdf", "--encrypt", "secret", "secret", "256", "--", Cli.PhotoPdf.Value, Cli.At("secretphoto.pdf"));
+            Assert.Equal(0, Cli.Run("28", Cli.At("secretphoto.pdf"), Cli.At("secretphoto.png"), "1-1", "secret"));
+            Assert.Equal(300, Cli.Width(Cli.At("secretphoto_1_1.png")));
+        }
+
+        [Fact]
         public void MergeJoinsTheFirstPageOfEach()
         {
             Assert.Equal(0, Cli.Run("30", Cli.At("merged.pdf"), Cli.Pdf3.Value, "1-3", "n_p_s_w0rd", Cli.SecretPdf.Value, "1-3", "secret"));

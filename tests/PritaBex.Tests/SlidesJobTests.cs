@@ -54,6 +54,7 @@ namespace PritaBex.Tests
         {
             Assert.Equal(0, Cli.Run("6", Cli.Pdf3.Value, Cli.At("pdf6.ppt"), "1-3"));
             Assert.Equal(1, Cli.Run("0", Cli.At("pdf6.ppt")));
+            Assert.Contains("Page one", Cli.Pages(Cli.Office(Cli.At("pdf6.ppt"), "pdf"))[0]);
             Assert.Equal(new byte[] { 0xD0, 0xCF, 0x11, 0xE0 }, File.ReadAllBytes(Cli.At("pdf6.ppt")).Take(4));
         }
     }
