@@ -16,18 +16,18 @@ namespace PritaBex
             int length = args.Length;
             if (length <= 0)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             string strVal = args[0];
             int nVal = -1;
             if (!int.TryParse(strVal, out nVal))
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
 
             if (nVal == -1)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             CvtType eCvtType = (CvtType)nVal;
             if (eCvtType != CvtType.EN_CVT_PAGE_COUNT)
@@ -41,7 +41,7 @@ namespace PritaBex
                     string strPWD = "";
                     if (length < 2)
                     {
-                        return -3;
+                        return AsposeHelper.QY_COMMAND_ERROR;
                     }
                     string strDocSource = args[1];
                     if (length == 3)
@@ -96,7 +96,7 @@ namespace PritaBex
                     nResult = TransPdfCompress(args);
                     break;
                 default:
-                    return -3;
+                    return AsposeHelper.QY_COMMAND_ERROR;
             }
 
             return nResult;
@@ -104,11 +104,11 @@ namespace PritaBex
 
         private static int TransFiles2Img(string[] args)
         {
-            int ret = -3;
+            int ret = AsposeHelper.QY_COMMAND_ERROR;
             string strRange = "";
             if (args.Length < 4)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             string strInFile = args[1];
             string strOutFile = args[2];
@@ -161,11 +161,11 @@ namespace PritaBex
         }
         private static int TransFiles2Pdf(string[] args)
         {
-            int ret = -3;
+            int ret = AsposeHelper.QY_COMMAND_ERROR;
             string strRange = "";
             if (args.Length < 4)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             string strInFile = args[1];
             string strOutFile = args[2];
@@ -204,11 +204,11 @@ namespace PritaBex
         }
         private static int TransPdf2Files(string[] args)
         {
-            int ret = -3;
+            int ret = AsposeHelper.QY_COMMAND_ERROR;
             string strRange = "";
             if (args.Length < 4)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             string strInFile = args[1];
             string strOutFile = args[2];
@@ -305,24 +305,24 @@ namespace PritaBex
         }
         private static int TransPdfCompress(string[] args)
         {
-            int ret = -3;
+            int ret = AsposeHelper.QY_COMMAND_ERROR;
             string strVal = args[0];
             int nVal = -1;
             if (!int.TryParse(strVal, out nVal))
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
 
             if (nVal == -1)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             CvtType eCvtType = (CvtType)nVal;
             
             string strRange = "";
             if (args.Length < 4)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             string strInFile = args[1];
             string strOutFile = args[2];
@@ -351,23 +351,23 @@ namespace PritaBex
         }
         private static int TransPdfMoreFun(string[] args)
         {
-            int ret = -3;
+            int ret = AsposeHelper.QY_COMMAND_ERROR;
             string strVal = args[0];
             int nVal = -1;
             if (!int.TryParse(strVal, out nVal))
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
 
             if (nVal == -1)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             CvtType eCvtType = (CvtType)nVal;
             string strRange = "";
             if (args.Length < 4)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             string strInFile = args[1];
             string strOutFile = args[2];
@@ -411,11 +411,11 @@ namespace PritaBex
         {
             if (args.Length < 8)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             if (((args.Length - 2) % 3) != 0)
             {
-                return -3;
+                return AsposeHelper.QY_COMMAND_ERROR;
             }
             int nInputFiles = (args.Length - 2) / 3;
             string strOutFile = args[1];
