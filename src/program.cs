@@ -105,7 +105,7 @@ namespace PritaBex
         private static int TransFiles2Img(string[] args)
         {
             int ret = AsposeHelper.QY_COMMAND_ERROR;
-            string strRange = "";
+            string strPWD = "";
             if (args.Length < 4)
             {
                 return AsposeHelper.QY_COMMAND_ERROR;
@@ -115,7 +115,7 @@ namespace PritaBex
             string strRangeAll = args[3];
             if (args.Length == 5)
             {
-                strRange = args[4];
+                strPWD = args[4];
             }
             if (!Common.IsVIP())
             {
@@ -127,34 +127,34 @@ namespace PritaBex
             strExtOut = strExtOut.ToLower();
             if (strExtIn == ".doc" || strExtIn == ".docx" || strExtIn == ".txt")
             {
-                ret = AsposeHelper.TransDoc2Img(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransDoc2Img(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExtIn == ".ppt" || strExtIn == ".pptx")
            {
-               ret = AsposeHelper.TransPpt2Img(strInFile, strOutFile, strRangeAll, strRange);
+               ret = AsposeHelper.TransPpt2Img(strInFile, strOutFile, strRangeAll, strPWD);
            }
            else if (strExtIn == ".xls" || strExtIn == ".xlsx")
            {
-               ret = AsposeHelper.TransExcel2Img(strInFile, strOutFile, strRangeAll, strRange);
+               ret = AsposeHelper.TransExcel2Img(strInFile, strOutFile, strRangeAll, strPWD);
            }
            else if (strExtIn == ".pdf")
            {
                if (strExtOut == ".png")
                {
-                   ret = AsposeHelper.TransPdf2PNG(strInFile, strOutFile, strRangeAll, strRange);
+                   ret = AsposeHelper.TransPdf2PNG(strInFile, strOutFile, strRangeAll, strPWD);
                }
                else if (strExtOut == ".jpg" || strExtOut == ".jpeg")
                {
-                   ret = AsposeHelper.TransPdf2JPG(strInFile, strOutFile, strRangeAll, strRange);
+                   ret = AsposeHelper.TransPdf2JPG(strInFile, strOutFile, strRangeAll, strPWD);
                }
                else
                {
-                   ret = AsposeHelper.TransPdf2BMP(strInFile, strOutFile, strRangeAll, strRange);
+                   ret = AsposeHelper.TransPdf2BMP(strInFile, strOutFile, strRangeAll, strPWD);
                }
            }
            else if (strExtIn == ".txt")
            {
-               ret = AsposeHelper.TransTxt2Img(strInFile, strOutFile, strRangeAll, strRange);
+               ret = AsposeHelper.TransTxt2Img(strInFile, strOutFile, strRangeAll, strPWD);
            }
 
             return ret;
@@ -162,7 +162,7 @@ namespace PritaBex
         private static int TransFiles2Pdf(string[] args)
         {
             int ret = AsposeHelper.QY_COMMAND_ERROR;
-            string strRange = "";
+            string strPWD = "";
             if (args.Length < 4)
             {
                 return AsposeHelper.QY_COMMAND_ERROR;
@@ -172,7 +172,7 @@ namespace PritaBex
             string strRangeAll = args[3];
             if (args.Length == 5)
             {
-                strRange = args[4];
+                strPWD = args[4];
             }
             if (!Common.IsVIP())
             {
@@ -182,30 +182,30 @@ namespace PritaBex
             strExtIn = strExtIn.ToLower();
             if (strExtIn == ".doc" || strExtIn == ".docx")
             {
-                ret = AsposeHelper.TransDoc2Pdf(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransDoc2Pdf(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExtIn == ".ppt" || strExtIn == ".pptx")
             {
-                ret = AsposeHelper.TransPpt2Pdf(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPpt2Pdf(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExtIn == ".xls" || strExtIn == ".xlsx")
             {
-                ret = AsposeHelper.TransExcel2Pdf(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransExcel2Pdf(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExtIn == ".png" || strExtIn == ".jpg" || strExtIn == ".jpeg" || strExtIn == ".bmp")
             {
-                ret = AsposeHelper.TransImg2Pdf(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransImg2Pdf(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExtIn == ".txt")
             {
-                ret = AsposeHelper.TransTxt2Pdf(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransTxt2Pdf(strInFile, strOutFile, strRangeAll, strPWD);
             }
             return ret;
         }
         private static int TransPdf2Files(string[] args)
         {
             int ret = AsposeHelper.QY_COMMAND_ERROR;
-            string strRange = "";
+            string strPWD = "";
             if (args.Length < 4)
             {
                 return AsposeHelper.QY_COMMAND_ERROR;
@@ -215,7 +215,7 @@ namespace PritaBex
             string strRangeAll = args[3];
             if (args.Length == 5)
             {
-                strRange = args[4];
+                strPWD = args[4];
             }
             if (!Common.IsVIP())
             {
@@ -225,44 +225,44 @@ namespace PritaBex
             strExt = strExt.ToLower();
             if (strExt == ".doc")
             {
-                ret = AsposeHelper.TransPdf2Doc(strInFile,strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2Doc(strInFile,strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".docx")
             {
-                ret = AsposeHelper.TransPdf2DocX(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2DocX(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".pptx")
             {
-                ret = AsposeHelper.TransPdf2PptX(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2PptX(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".ppt")
             {
-                ret = AsposeHelper.TransPdf2Ppt(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2Ppt(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".xls")
             {
-                ret = AsposeHelper.TransPdf2Xls(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2Xls(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".xlsx")
             {
-                ret = AsposeHelper.TransPdf2XlsX(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2XlsX(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".png")
             {
-                ret = AsposeHelper.TransPdf2PNG(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2PNG(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".jpg" || strExt == ".jpeg")
             {
-                ret = AsposeHelper.TransPdf2JPG(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2JPG(strInFile, strOutFile, strRangeAll, strPWD);
             }
 
             else if (strExt == ".bmp")
             {
-                ret = AsposeHelper.TransPdf2BMP(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2BMP(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (strExt == ".txt")
             {
-                ret = AsposeHelper.TransPdf2TXT(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdf2TXT(strInFile, strOutFile, strRangeAll, strPWD);
             }
           
             return ret;
@@ -319,7 +319,7 @@ namespace PritaBex
             }
             CvtType eCvtType = (CvtType)nVal;
             
-            string strRange = "";
+            string strPWD = "";
             if (args.Length < 4)
             {
                 return AsposeHelper.QY_COMMAND_ERROR;
@@ -327,15 +327,15 @@ namespace PritaBex
             string strInFile = args[1];
             string strOutFile = args[2];
             string strRangeAll = args[3];
-            string strPWD = null;
+            string strCrLev = null;
             if (args.Length >= 5)
             {
-                strPWD= args[4];
+                strCrLev= args[4];
             }
            
             if (args.Length == 6)
             {
-                strRange = args[5];
+                strPWD = args[5];
             }
             if (!Common.IsVIP())
             {
@@ -343,7 +343,7 @@ namespace PritaBex
             }
             if (CvtType.EN_CVT_PDF_COMPRESS == eCvtType)
             {
-                ret = AsposeHelper.TransPdfCompress(strInFile, strOutFile, strRangeAll,strPWD, strRange);
+                ret = AsposeHelper.TransPdfCompress(strInFile, strOutFile, strRangeAll,strCrLev, strPWD);
             }
 
 
@@ -364,7 +364,7 @@ namespace PritaBex
                 return AsposeHelper.QY_COMMAND_ERROR;
             }
             CvtType eCvtType = (CvtType)nVal;
-            string strRange = "";
+            string strPWD = "";
             if (args.Length < 4)
             {
                 return AsposeHelper.QY_COMMAND_ERROR;
@@ -374,7 +374,7 @@ namespace PritaBex
             string strRangeAll = args[3];
             if (args.Length == 5)
             {
-                strRange = args[4];
+                strPWD = args[4];
             }
             if (!Common.IsVIP())
             {
@@ -382,27 +382,27 @@ namespace PritaBex
             }
             if (CvtType.EN_CVT_PDF_SPLIT == eCvtType)
             {
-                ret = AsposeHelper.TransPdfSplit(strInFile, strOutFile,  strRangeAll, strRange);
+                ret = AsposeHelper.TransPdfSplit(strInFile, strOutFile,  strRangeAll, strPWD);
             }
             else if (CvtType.EN_CVT_PDF_DECRYPT == eCvtType)
             {
-                ret = AsposeHelper.TransPdfDecrypt(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdfDecrypt(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (CvtType.EN_CVT_PDF_ENCRYPT == eCvtType)
             {
-                ret = AsposeHelper.TransPdfEncrypt(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdfEncrypt(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (CvtType.EN_CVT_PDF_EXTR_IMG_JPG == eCvtType)
             {
-                ret = AsposeHelper.TransPdfExtrImg(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdfExtrImg(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (CvtType.EN_CVT_PDF_EXTR_IMG_PNG == eCvtType)
             {
-                ret = AsposeHelper.TransPdfExtrImg(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdfExtrImg(strInFile, strOutFile, strRangeAll, strPWD);
             }
             else if (CvtType.EN_CVT_PDF_EXTR_IMG_BMP == eCvtType)
             {
-                ret = AsposeHelper.TransPdfExtrImg(strInFile, strOutFile, strRangeAll, strRange);
+                ret = AsposeHelper.TransPdfExtrImg(strInFile, strOutFile, strRangeAll, strPWD);
             }
 
             return ret;
