@@ -501,8 +501,8 @@ namespace PritaBex
                     var pdfPageFile = dir + "\\" + fileName + "_" + k + fileExt;
                     using (FileStream imageStream = new FileStream(pdfPageFile, FileMode.Create))
                     {
-                        var pngDevice = new Aspose.Pdf.Devices.JpegDevice(new Aspose.Pdf.Devices.Resolution(iImgResolution));
-                        pngDevice.Process(doc.Pages[index], imageStream);
+                        var jpegDevice = new Aspose.Pdf.Devices.JpegDevice(new Aspose.Pdf.Devices.Resolution(iImgResolution));
+                        jpegDevice.Process(doc.Pages[index], imageStream);
                         imageStream.Close();
                     }
                 }
@@ -550,8 +550,8 @@ namespace PritaBex
                     var pdfPageFile = dir + "\\" + fileName + "_" + k + fileExt;
                     using (FileStream imageStream = new FileStream(pdfPageFile, FileMode.Create))
                     {
-                        var pngDevice = new Aspose.Pdf.Devices.BmpDevice(new Aspose.Pdf.Devices.Resolution(iImgResolution));
-                        pngDevice.Process(doc.Pages[index], imageStream);
+                        var bmpDevice = new Aspose.Pdf.Devices.BmpDevice(new Aspose.Pdf.Devices.Resolution(iImgResolution));
+                        bmpDevice.Process(doc.Pages[index], imageStream);
                         imageStream.Close();
                     }
                 }
@@ -627,8 +627,8 @@ namespace PritaBex
                 var pageDel = Common.GetPageIndexToDelete(strPageRange, pageCount);
                 for (var i = 0; i < pageDel.Length; i++)
                 {
-                    var bb = pageDel[i] - 1 - i;
-                    work.Worksheets.RemoveAt(bb);
+                    var del = pageDel[i] - 1 - i;
+                    work.Worksheets.RemoveAt(del);
                 }
                 work.Save(strOutFile, Aspose.Cells.SaveFormat.Pdf);
             }
@@ -813,8 +813,7 @@ namespace PritaBex
                 fileExt = fileExt.ToLower();
                 for (var index = startPage; index <= endPage; index++)
                 {
-                    var k = index;
-                    var outDocFile = outDir + "\\" + fileName + "_" + k + fileExt;
+                    var outDocFile = outDir + "\\" + fileName + "_" + index + fileExt;
                     Aspose.Words.Saving.ImageSaveOptions imgOption = null;
                     if (fileExt == ".png")
                         imgOption = new Aspose.Words.Saving.ImageSaveOptions(Aspose.Words.SaveFormat.Png);
@@ -1064,10 +1063,10 @@ namespace PritaBex
                     {
                         var sheet = work.Worksheets[index - 1];
                         var outDocFile = outDir + "\\" + fileName + "_" + sheet.Name + fileExt;
-                        var ImageOrPrintOptions = new ImageOrPrintOptions();
-                        ImageOrPrintOptions.OnePagePerSheet = false;
+                        var imgOptions = new ImageOrPrintOptions();
+                        imgOptions.OnePagePerSheet = false;
                         //指定要渲染的页索引,有的工作表页可能不止一页，比如Sheet1要比较长，要分两页打印，则Sheet1对应0,1两页
-                        var sr = new SheetRender(sheet, ImageOrPrintOptions);
+                        var sr = new SheetRender(sheet, imgOptions);
                         var bitmap = sr.ToImage(0);
                         if (fileExt == ".png")
                             bitmap.Save(outDocFile, ImageFormat.Png);
@@ -1371,17 +1370,16 @@ namespace PritaBex
                     doc.Pages.Delete(intPageDel);
                     lst.Add(doc);
                 }
-                var inFlie = lst[0];
+                var firstDoc = lst[0];
                 for (var index = 1; index < lst.Count; index++)
                 {
                     var doc = lst[index];
                     for (int i = 1, count = doc.Pages.Count; i <= count; i++)
                     {
-                        var paghe = doc.Pages[i];
-                        inFlie.Pages.Add(paghe);
+                        firstDoc.Pages.Add(doc.Pages[i]);
                     }
                 }
-                inFlie.Save(strOutFile);
+                firstDoc.Save(strOutFile);
             }
             catch (Exception e)
             {
