@@ -18,8 +18,8 @@ namespace PritaBex
             if (section.ChildNodes.Count == 0)
                 return;
 
-            var lastTable = section.ChildNodes.OfType<Body>().LastOrDefault();
-            var end = lastTable?.GetChildNodes(NodeType.Run, true).OfType<Run>().LastOrDefault();
+            var lastBody = section.ChildNodes.OfType<Body>().LastOrDefault();
+            var end = lastBody?.GetChildNodes(NodeType.Run, true).OfType<Run>().LastOrDefault();
             if (end != null && end.Text.EndsWith(PageBreakStr))
                 RemovePageBreak(end);
         }
@@ -32,7 +32,7 @@ namespace PritaBex
         {
             //检查字符  
             var run = paragraph.FirstChild as Run;
-            if (run != null && run.Text == "\f")
+            if (run != null && run.Text == PageBreakStr)
             {
                 paragraph.RemoveChild(run);
             }
