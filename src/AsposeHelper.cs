@@ -1067,12 +1067,14 @@ namespace PritaBex
                         imgOptions.OnePagePerSheet = false;
                         //指定要渲染的页索引,有的工作表页可能不止一页，比如Sheet1要比较长，要分两页打印，则Sheet1对应0,1两页
                         var sr = new SheetRender(sheet, imgOptions);
-                        var bitmap = sr.ToImage(0);
-                        if (fileExt == ".png")
-                            bitmap.Save(outDocFile, ImageFormat.Png);
-                        else if (fileExt == ".jpg" || fileExt == ".jpeg")
-                            bitmap.Save(outDocFile, ImageFormat.Jpeg);
-                        else bitmap.Save(outDocFile, ImageFormat.Bmp);
+                        using (var bitmap = sr.ToImage(0))
+                        {
+                            if (fileExt == ".png")
+                                bitmap.Save(outDocFile, ImageFormat.Png);
+                            else if (fileExt == ".jpg" || fileExt == ".jpeg")
+                                bitmap.Save(outDocFile, ImageFormat.Jpeg);
+                            else bitmap.Save(outDocFile, ImageFormat.Bmp);
+                        }
                     }
                     catch (Exception)
                     {
