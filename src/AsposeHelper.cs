@@ -192,7 +192,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2Doc(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -221,7 +221,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2TXT(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -265,7 +265,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2DocX(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc;
             try
             {
@@ -295,7 +295,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2PptX(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -325,7 +325,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2Ppt(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -359,7 +359,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2XlsX(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -394,7 +394,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2Xls(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -429,7 +429,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2PNG(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -478,7 +478,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2JPG(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -527,7 +527,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdf2BMP(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -576,7 +576,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransDoc2Pdf(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Document doc = null;
             try
             {
@@ -616,7 +616,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransExcel2Pdf(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 Aspose.Cells.LoadOptions loadOptions = new Aspose.Cells.LoadOptions();
@@ -652,7 +652,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPpt2Pdf(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 Aspose.Slides.LoadOptions loadOptions = new Aspose.Slides.LoadOptions();
@@ -699,7 +699,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransTxt2Pdf(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 Aspose.Words.Loading.LoadOptions loadOptions = new Aspose.Words.Loading.LoadOptions();
@@ -738,7 +738,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransImg2Pdf(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 var doc = new Aspose.Pdf.Document();
@@ -781,7 +781,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransDoc2Img(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Document doc = null;
             try
             {
@@ -849,7 +849,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransDoc2Img2(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Document doc = null;
             try
             {
@@ -908,7 +908,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPpt2Img(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 Aspose.Slides.LoadOptions loadOptions = new Aspose.Slides.LoadOptions();
@@ -970,7 +970,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransTxt2Img(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 string strText = File.ReadAllText(doc_path);
@@ -1030,7 +1030,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransExcel2Img(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 Aspose.Cells.LoadOptions loadOptions = new Aspose.Cells.LoadOptions();
@@ -1106,7 +1106,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdfSplit(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -1136,7 +1136,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns> 
         public static int TransPdfCompress(string doc_path, string strOutFile, string strPageRange, string strCrLev, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -1176,7 +1176,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdfDecrypt(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -1206,7 +1206,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns> 
         public static int TransPdfEncrypt(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -1236,7 +1236,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdfExtrImg(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -1294,7 +1294,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdfExtrImg2(string doc_path, string strOutFile, string strPageRange, string strPWD)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             Aspose.Pdf.Document doc = null;
             try
             {
@@ -1356,7 +1356,7 @@ namespace PritaBex
         /// <returns>-6：密码错误</returns>
         public static int TransPdfMerge(string strOutFile, List<Common.InFiles> listFiles)
         {
-            int iRet = 0;
+            int iRet = QY_SUCCESS;
             try
             {
                 var lst = new List<Aspose.Pdf.Document>();
