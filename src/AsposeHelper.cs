@@ -587,10 +587,8 @@ namespace PritaBex
                 var strs = strPageRange.Split(new[] {'-'});
                 if (strs.Length == 2)
                 {
-                    var strStart = strs[0];
-                    var strEnd = strs[1];
-                    var start = int.Parse(strStart);
-                    var end = int.Parse(strEnd);
+                    var start = int.Parse(strs[0]);
+                    var end = int.Parse(strs[1]);
                     var mPageSplitter = new PageSplitter();
                     doc = mPageSplitter.CopyDocumentByPageRange(doc, start, end);
                 }
@@ -663,10 +661,8 @@ namespace PritaBex
                 var strs = strPageRange.Split(new[] {'-'});
                 if (strs.Length == 2)
                 {
-                    var strStart = strs[0];
-                    var strEnd = strs[1];
-                    var start = int.Parse(strStart);
-                    var end = int.Parse(strEnd);
+                    var start = int.Parse(strs[0]);
+                    var end = int.Parse(strs[1]);
                     var slideCount = end - start + 1;
                     var slideIndex = new int[slideCount];
                     for (var i = 0; i < slideCount; i++)
@@ -709,10 +705,8 @@ namespace PritaBex
                 var strs = strPageRange.Split(new[] {'-'});
                 if (strs.Length == 2)
                 {
-                    var strStart = strs[0];
-                    var strEnd = strs[1];
-                    var start = int.Parse(strStart);
-                    var end = int.Parse(strEnd);
+                    var start = int.Parse(strs[0]);
+                    var end = int.Parse(strs[1]);
                     var mPageSplitter = new PageSplitter();
                     mDoc = mPageSplitter.CopyDocumentByPageRange(mDoc, start, end);
                 }
@@ -794,10 +788,8 @@ namespace PritaBex
                 var strs = strPageRange.Split(new[] {'-'});
                 if (strs.Length == 2)
                 {
-                    var strStart = strs[0];
-                    var strEnd = strs[1];
-                    startPage = int.Parse(strStart);
-                    endPage = int.Parse(strEnd);
+                    startPage = int.Parse(strs[0]);
+                    endPage = int.Parse(strs[1]);
                 }
                 else
                 {
@@ -862,10 +854,8 @@ namespace PritaBex
                 if (pageArr.Length == 2)
                 {
                     pageIndex = int.Parse(pageArr[0]) - 1;
-                    var strStart = pageArr[0];
-                    var strEnd = pageArr[1];
-                    var start = int.Parse(strStart);
-                    var end = int.Parse(strEnd);
+                    var start = int.Parse(pageArr[0]);
+                    var end = int.Parse(pageArr[1]);
                     var mPageSplitter = new PageSplitter();
                     doc = mPageSplitter.CopyDocumentByPageRange(doc, start, end);
                 }
@@ -920,10 +910,8 @@ namespace PritaBex
                 var strs = strPageRange.Split(new[] {'-'});
                 if (strs.Length == 2)
                 {
-                    var strStart = strs[0];
-                    var strEnd = strs[1];
-                    startPageIndex = int.Parse(strStart);
-                    endPageIndex = int.Parse(strEnd);
+                    startPageIndex = int.Parse(strs[0]);
+                    endPageIndex = int.Parse(strs[1]);
                 }
                 else
                 {
@@ -984,10 +972,8 @@ namespace PritaBex
                 if (pageArr.Length == 2)
                 {
                     pageIndex = int.Parse(pageArr[0]) - 1;
-                    var strStart = pageArr[0];
-                    var strEnd = pageArr[1];
-                    var start = int.Parse(strStart);
-                    var end = int.Parse(strEnd);
+                    var start = int.Parse(pageArr[0]);
+                    var end = int.Parse(pageArr[1]);
                     var mPageSplitter = new PageSplitter();
                     mDoc = mPageSplitter.CopyDocumentByPageRange(mDoc, start, end);
                 }
